@@ -27,7 +27,7 @@ namespace ItemEncyclopedia.Tests
             World.Load(XElement.Parse(@"<World>
   <Text id='str_item_tag_name'>Items</Text>
   <Text id='str_encyclopedia_home'>Home</Text>
-  <Item id='sword' name='{=x1}Sword' type='OneHandedWeapon' category='weapons' value='100' weight='1.5'>
+  <Item id='blade' name='{=x1}Sword' type='OneHandedWeapon' category='weapons' value='100' weight='1.5'>
     <Usage swing='30' thrust='12'/><Usage swing='5' thrust='20'/>
   </Item>
   <Item id='boots' name='Boots' type='LegArmor' category='armor' value='50' weight='2'/>
@@ -35,11 +35,11 @@ namespace ItemEncyclopedia.Tests
   <Item id='fish' name='Fish' type='Goods' category='food' value='20' weight='1'/>
   <Item id='axe' name='Axe' type='OneHandedWeapon' category='weapons' value='5' weight='1' initialized='false'/>
   <Town name='Ashford' prices='1.5'><Stock item='grain' amount='40'/><Stock item='fish' amount='2'/></Town>
-  <Town name='Bree' prices='1'><Stock item='sword' amount='1'/></Town>
+  <Town name='Bree' prices='1'><Stock item='blade' amount='1'/></Town>
   <Village name='Brook' prices='1'><Stock item='grain' amount='9'/></Village>
-  <Character name='Aldric' hero='true'><Equipment>grain sword</Equipment><Equipment>sword</Equipment></Character>
-  <Character name='Spearman' soldier='true'><Equipment>sword</Equipment></Character>
-  <Character name='Innkeeper'><Equipment>sword</Equipment></Character>
+  <Character name='Aldric' hero='true'><Equipment>grain blade</Equipment><Equipment>blade</Equipment></Character>
+  <Character name='Spearman' soldier='true'><Equipment>blade</Equipment></Character>
+  <Character name='Innkeeper'><Equipment>blade</Equipment></Character>
 </World>"));
             manager.CreateEncyclopediaPages();
         }
@@ -80,7 +80,7 @@ namespace ItemEncyclopedia.Tests
         [Fact]
         public void ItemPageShowsWhereToTradeAndWhoCarriesIt()
         {
-            EncyclopediaItemPageVM page = Open("sword");
+            EncyclopediaItemPageVM page = Open("blade");
             Assert.Equal("<a href=\"event:Home\">Home</a> \\ <a href=\"event:ListPage-Items\">Items</a> \\ Sword", page.GetNavigationBarURL());
             Assert.Equal(new[] { "Sword", "OneHandedWeapon", "100", "1.5", "Swing 30, Thrust 12" }, new[] { page.Item.Name, page.Item.TypeName, page.Item.Value, page.Item.Weight, page.Item.Damage });
             Assert.Equal(new[] { "Ashford 120  ", "Bree 80 100 1" }, Rows(page.TownsItemData));
