@@ -68,9 +68,8 @@ namespace ItemEncyclopedia
                 if (town.Settlement.ItemRoster.Contains(new ItemRosterElement(itemObj, 0)))
                 {
                     sellItemVM.PriceSelling= town.GetItemPrice(itemObj, MobileParty.MainParty, false).ToString();
-                    // Stock counts the whole item category in the market, not this single item, so
-                    // related items add to the number.
-                    sellItemVM.Amount = town.MarketData.GetItemCountOfCategory(itemObj.ItemCategory).ToString();
+                    // Stock is the quantity of this item in the town's roster.
+                    sellItemVM.Amount = town.Settlement.ItemRoster.GetItemNumber(itemObj).ToString();
                 }
                 // The buying price is always filled, even for towns that do not stock the item.
                 sellItemVM.PriceBuying = town.GetItemPrice(itemObj, MobileParty.MainParty, true).ToString();

@@ -15,15 +15,8 @@ namespace TaleWorlds.CampaignSystem
     public class ItemRoster : List<ItemRosterElement>
     {
         public new bool Contains(ItemRosterElement element) => this.Any(e => e.Item == element.Item);
-    }
 
-    public class MarketData
-    {
-        private readonly ItemRoster roster;
-
-        public MarketData(ItemRoster roster) { this.roster = roster; }
-
-        public int GetItemCountOfCategory(ItemCategory category) => roster.Where(e => e.Item.ItemCategory.StringId == category.StringId).Sum(e => e.Amount);
+        public int GetItemNumber(ItemObject item) => this.Where(e => e.Item == item).Sum(e => e.Amount);
     }
 
     public class SettlementComponent
@@ -37,10 +30,7 @@ namespace TaleWorlds.CampaignSystem
 
     public class Town : SettlementComponent
     {
-        public Town() { MarketData = new MarketData(Settlement.ItemRoster); }
-
         public static List<Town> AllTowns { get; set; } = new List<Town>();
-        public MarketData MarketData { get; }
     }
 
     public class Village : SettlementComponent

@@ -90,10 +90,10 @@ namespace ItemEncyclopedia.Tests
         }
 
         [Fact]
-        public void TradeGoodCountsItsCategoryAndHasNoCarriers()
+        public void TradeGoodCountsItsOwnStockAndHasNoCarriers()
         {
             EncyclopediaItemPageVM page = Open("grain");
-            Assert.Equal(new[] { "Ashford 12 15 42", "Bree 8  " }, Rows(page.TownsItemData));
+            Assert.Equal(new[] { "Ashford 12 15 40", "Bree 8  " }, Rows(page.TownsItemData));
             Assert.Equal(new[] { "Brook 8 10 " }, Rows(page.VillagesItemData));
             Assert.Empty(page.HeroItemData);
             Assert.Empty(page.TroopItemData);
