@@ -14,7 +14,6 @@ namespace TaleWorlds.Core
         public int Id { get; set; }
         public bool IsInitialized { get; set; }
         public ItemTypeEnum ItemType { get; set; }
-        public ItemCategory ItemCategory { get; set; }
         public int Value { get; set; }
         public float Weight { get; set; }
         public WeaponComponent WeaponComponent { get; set; }
@@ -22,11 +21,6 @@ namespace TaleWorlds.Core
         public bool HasArmorComponent => ItemType >= ItemTypeEnum.HeadArmor && ItemType <= ItemTypeEnum.HandArmor;
         public bool HasHorseComponent => ItemType == ItemTypeEnum.Horse || ItemType == ItemTypeEnum.Animal;
         public bool HasSaddleComponent => ItemType == ItemTypeEnum.HorseHarness;
-    }
-
-    public class ItemCategory
-    {
-        public string StringId { get; set; }
     }
 
     public class WeaponComponent

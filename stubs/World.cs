@@ -22,7 +22,6 @@ namespace TaleWorlds.MountAndBlade
                 StringId = (string)x.Attribute("id"),
                 Name = new TextObject((string)x.Attribute("name")),
                 ItemType = (ItemObject.ItemTypeEnum)Enum.Parse(typeof(ItemObject.ItemTypeEnum), (string)x.Attribute("type")),
-                ItemCategory = new ItemCategory { StringId = (string)x.Attribute("category") },
                 Value = (int)x.Attribute("value"),
                 Weight = (float)x.Attribute("weight"),
                 IsInitialized = (bool?)x.Attribute("initialized") ?? true,
