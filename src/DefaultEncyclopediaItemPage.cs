@@ -38,8 +38,8 @@ namespace ItemEncyclopedia
 
         public DefaultEncyclopediaItemPage()
         {
-            List<EncyclopediaFilterGroup> list = new List<EncyclopediaFilterGroup>();
-            List<EncyclopediaListItem> list2 = new List<EncyclopediaListItem>();
+            List<EncyclopediaFilterGroup> filterGroups = new List<EncyclopediaFilterGroup>();
+            List<EncyclopediaListItem> listItems = new List<EncyclopediaListItem>();
             // The data patch in IESubModule recognises this page by the value 6, so changing it
             // here also requires changing it there, and no other page may use 6.
             HomePageOrderIndex = 6;// is what makes it appear on the main encyclopedia page as the 7th menu button, check index of what you need
@@ -51,37 +51,37 @@ namespace ItemEncyclopedia
                 {
                     // The last argument is the registered class prefix for ItemObject, which the
                     // encyclopedia uses to build links to each entry.
-                    list2.Add(new EncyclopediaListItem(obj, obj.Name.ToString(), "", obj.StringId, MBObjectManager.Instance.FindRegisteredClassPrefix(typeof(ItemObject))));
+                    listItems.Add(new EncyclopediaListItem(obj, obj.Name.ToString(), "", obj.StringId, MBObjectManager.Instance.FindRegisteredClassPrefix(typeof(ItemObject))));
                 }
             }
             // The query is deferred, so sorting by name happens each time the list is enumerated
             // rather than here.
-            _items = from h in list2
+            _items = from h in listItems
                      orderby h.Name
                      select h;
-            List<EncyclopediaFilterItem> list3 = new List<EncyclopediaFilterItem>();
+            List<EncyclopediaFilterItem> filterItems = new List<EncyclopediaFilterItem>();
             //Hard to find any useful predicates, this is about all that is worth it to filter ItemObject list by
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=I2YhWaIt}Goods"), (object o) => ((ItemObject)o).IsTradeGood));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=iFg5N7r3}One Handed Weapon"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.OneHandedWeapon));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=baHmYsx3}Two Handed Weapon"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.TwoHandedWeapon));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=haax8kMa}Polearm"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Polearm));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=MW8rlyfL}Thrown"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Thrown));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=5rj7xQE4}Bow"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Bow));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=TTWL7RLe}Crossbow"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Crossbow));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=gFtu0j4T}Arrows"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Arrows));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=wrbea2oa}Bolts"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Bolts));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=O3dhjtOS}Head Armor"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.HeadArmor));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=HkfY3Ds5}Body Armor"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.BodyArmor));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=I2YhWaIt}Goods"), (object o) => ((ItemObject)o).IsTradeGood));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=iFg5N7r3}One Handed Weapon"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.OneHandedWeapon));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=baHmYsx3}Two Handed Weapon"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.TwoHandedWeapon));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=haax8kMa}Polearm"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Polearm));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=MW8rlyfL}Thrown"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Thrown));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=5rj7xQE4}Bow"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Bow));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=TTWL7RLe}Crossbow"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Crossbow));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=gFtu0j4T}Arrows"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Arrows));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=wrbea2oa}Bolts"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Bolts));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=O3dhjtOS}Head Armor"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.HeadArmor));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=HkfY3Ds5}Body Armor"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.BodyArmor));
             // The "Foot Armor" label maps to LegArmor.
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=11aiaODt}Foot Armor"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.LegArmor));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=7Xynf4IA}Hand Armor"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.HandArmor));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=LwfILaRH}Horse"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Horse));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=b5t34yLX}Horse Harness"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.HorseHarness));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=Jd0Kq9lD}Shield"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Shield));
-            list3.Add(new EncyclopediaFilterItem(new TextObject("{=7a3aryUB}Animal"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Animal));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=11aiaODt}Foot Armor"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.LegArmor));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=7Xynf4IA}Hand Armor"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.HandArmor));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=LwfILaRH}Horse"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Horse));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=b5t34yLX}Horse Harness"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.HorseHarness));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=Jd0Kq9lD}Shield"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Shield));
+            filterItems.Add(new EncyclopediaFilterItem(new TextObject("{=7a3aryUB}Animal"), (object o) => ((ItemObject)o).ItemType == ItemObject.ItemTypeEnum.Animal));
             // All filters sit in a single "Type" group.
-            list.Add(new EncyclopediaFilterGroup(list3, new TextObject("{=zMMqgxb1}Type")));
-            _filters = list;
+            filterGroups.Add(new EncyclopediaFilterGroup(filterItems, new TextObject("{=zMMqgxb1}Type")));
+            _filters = filterGroups;
         }
 
     }
