@@ -50,13 +50,13 @@ namespace ItemEncyclopedia
             // exists. Add throws if an ItemObject page is already registered.
             DefaultEncyclopediaItemPage newPg = new DefaultEncyclopediaItemPage();
             //just as an example to bypass access to _pages through harmony as it is private here
-            var pages = typeof(EncyclopediaManager).GetField("_pages", System.Reflection.BindingFlags.Instance |
+            var pagesField = typeof(EncyclopediaManager).GetField("_pages", System.Reflection.BindingFlags.Instance |
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetField);
-            var referencePg = pages.GetValue(__instance);
+            var pages = pagesField.GetValue(__instance);
 
-            ((System.Collections.Generic.Dictionary<System.Type, EncyclopediaPage>)referencePg).Add(typeof(ItemObject), newPg);
+            ((System.Collections.Generic.Dictionary<System.Type, EncyclopediaPage>)pages).Add(typeof(ItemObject), newPg);
             // The dictionary is changed in place; writing it back stores the same reference again.
-            pages.SetValue(__instance, referencePg);
+            pagesField.SetValue(__instance, pages);
         }
     }
 }
